@@ -98,6 +98,9 @@ namespace CopyMovePhotos
 			// aapt resource value: 0x7f020005
 			public const int newphoto = 2130837509;
 			
+			// aapt resource value: 0x7f020006
+			public const int mic_dark = 2130837510;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
