@@ -40,7 +40,11 @@ namespace CopyMovePhotos.Example
                 List<View> path = word.Length > 1 ? Find(activity.ContentView, word[1]) : null;
                 if (word[0] == "back") activity.Finish();
                 else if (path == null) Console.WriteLine("? " + line);
-                else if (word[0] == "tap") path.FirstOrDefault(view => view.PerformClick()); // the nearest with a Click handler
+                else if (word[0] == "tap")
+                {
+                    // The nearest of the view and its parents that has a Click handler takes the tap.
+                    foreach (View view in path) if (view.PerformClick()) break;
+                }
                 else if (word[0] == "type") ((EditText)path[0]).Text = word.Length > 2 ? word[2] : "";
                 else if (word[0] == "check") ((RadioButton)path[0]).Checked = true;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.App;
@@ -73,11 +74,12 @@ namespace CopyMovePhotos.Tests
             string holiday = Path.GetDirectoryName(there);
             var expected = new[] { Path.Combine(holiday, "a.jpg"), there, Path.Combine(holiday, "v.mp4") };
             Assert.Equal(expected, Directory.GetFiles(holiday).OrderBy(f => f));
-            var stored = new[] { MediaStore.Images.Media.ExternalContentUri, MediaStore.Video.Media.ExternalContentUri }.SelectMany(uri =>
+            var stored = new List<string>();
+            foreach (var uri in new[] { MediaStore.Images.Media.ExternalContentUri, MediaStore.Video.Media.ExternalContentUri })
             {
                 var cursor = main.ContentResolver.Query(uri, new[] { "_data" }, null, null, null);
-                return Enumerable.Range(0, 3).TakeWhile(i => cursor.MoveToNext()).Select(i => cursor.GetString(0)).ToList();
-            });
+                while (cursor.MoveToNext()) stored.Add(cursor.GetString(0));
+            }
             Assert.Equal(expected, stored.OrderBy(f => f));
         }
 

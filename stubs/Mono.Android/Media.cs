@@ -146,12 +146,13 @@ namespace Android.Content
         // The selection goes in as given; an item URI's id and the arguments are bound as parameters.
         static SqliteCommand Command(SqliteConnection db, Uri uri, string head, string selection, string[] selectionArgs, string tail)
         {
+            string[] part = Parts(uri);
             var values = new List<string>(selectionArgs ?? new string[0]);
             string where = "(" + (selection ?? "1") + ")";
-            if (Parts(uri).Length > 6)
+            if (part.Length > 6)
             {
                 where = "_id = ? AND " + where;
-                values.Insert(0, Parts(uri)[6]);
+                values.Insert(0, part[6]);
             }
             var command = new SqliteCommand(head + Table(uri) + " WHERE " + where + tail, db);
             foreach (string value in values) command.Parameters.Add(new SqliteParameter { Value = value });
