@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Provider;
 using Android.Views;
 using Android.Widget;
@@ -26,9 +27,9 @@ namespace CopyMovePhotos.Example
         {
             Activity activity = args[0] == "launch" ? new frmStart() : (Activity)new MainActivity();
             var intent = new Intent(args.Length > 2 ? Intent.ActionSendMultiple : Intent.ActionSend);
-            List<string> items = args.Skip(1).Select(file => Stream(activity, file)).ToList();
+            List<IParcelable> items = args.Skip(1).Select(file => Stream(activity, file)).ToList();
             if (items.Count == 1) intent.PutExtra(Intent.ExtraStream, items[0]);
-            if (items.Count > 1) intent.PutStringArrayListExtra(Intent.ExtraStream, items);
+            if (items.Count > 1) intent.PutParcelableArrayListExtra(Intent.ExtraStream, items);
             activity.Launch(intent);
 
             while (!activity.IsFinishing)
@@ -51,15 +52,15 @@ namespace CopyMovePhotos.Example
             return activity;
         }
 
-        // The item's content:// URI where the MediaStore has it, else the path as given.
-        static string Stream(Activity activity, string file)
+        // The item's content:// URI where the MediaStore has it, else the path as given, as a share sends it.
+        static IParcelable Stream(Activity activity, string file)
         {
             foreach (Android.Net.Uri uri in new[] { MediaStore.Images.Media.ExternalContentUri, MediaStore.Video.Media.ExternalContentUri })
             {
                 var cursor = activity.ContentResolver.Query(uri, new[] { "_id" }, "_data = ?", new[] { Path.GetFullPath(file) }, null);
-                if (cursor.MoveToFirst()) return uri + "/" + cursor.GetString(0);
+                if (cursor.MoveToFirst()) return Android.Net.Uri.Parse(uri + "/" + cursor.GetString(0));
             }
-            return file;
+            return Android.Net.Uri.Parse(file);
         }
 
         static string IdName(int id) => typeof(Resource.Id).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id)?.Name;

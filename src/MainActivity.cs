@@ -75,10 +75,10 @@ namespace CopyMovePhotos
             }
             else if (Intent.Action == Intent.ActionSendMultiple)
             {
-                IList<String> photos = Intent.Extras.GetStringArrayList(Intent.ExtraStream);
-                foreach (string S in photos)
+                IList<IParcelable> photos = Intent.Extras.GetParcelableArrayList(Intent.ExtraStream);
+                foreach (IParcelable S in photos)
                 {
-                    arrPics.Add(S);
+                    arrPics.Add(S.ToString());
                 }
             }
             HasPermission();
@@ -285,7 +285,8 @@ namespace CopyMovePhotos
                         throw new Exception("Not a photo or video: " + sPath);
                     }
                     arrPics[i] = sPath;
-                    arrIDs.Add(sID);
+                    // An item's id is read on its first try only: a later try sees its path, with no id.
+                    if (i == arrIDs.Count) arrIDs.Add(sID);
                 }
 
 
@@ -295,7 +296,7 @@ namespace CopyMovePhotos
                     bool pIsVideo = IsVideo(F);
                     string sID = arrIDs[i];
 
-                    File.Copy(F, pPath + Path.GetFileName(F), true);
+                    File.Copy(F, pPath + Path.GetFileName(F), false);
                     addImageGallery(pPath + Path.GetFileName(F), pIsVideo);
                     if (chkMove.Checked)
                     {

@@ -29,10 +29,12 @@ namespace CopyMovePhotos
 
             // The dialog gets its own thread with a looper, so it can still receive taps while the
             // calling thread sits in the wait loop below.
+            Looper looper = null;
             Thread thrd = new Thread(() =>
             {
                 //needed so dialog will remain open
                 Looper.Prepare();
+                looper = Looper.MyLooper();
 
                 var alert = new AlertDialog.Builder((Context)pActivity);
                 alert.SetTitle(pTitle);
@@ -98,8 +100,8 @@ namespace CopyMovePhotos
                 SystemClock.Sleep(1500);    //Give the appearance of Toast waiting(1.5 sec)
                 Thread.Sleep(1000);         //check again in 1 second
             }
-            thrd.Abort();           //We have to kill this thread else it is still active even after
-                                    //the function is finished
+            looper.Quit();          //End the dialog thread's loop, which an abort alone can't reach,
+            thrd.Abort();           //else that thread is still active even after the function is finished
 
             return _dialogResult;
         }

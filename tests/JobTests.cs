@@ -84,6 +84,17 @@ namespace CopyMovePhotos.Tests
         }
 
         [Fact]
+        public void MoveKeepsSameNamedFileInAlbum()
+        {
+            string photo = Item("sdcard/DCIM/Camera/a.jpg"), there = Item("sdcard/Pictures/Holiday/a.jpg");
+            Activity main = Run("allow\ntap Holiday\nyes\nok\n", "share", photo);
+            Assert.Contains("Dialog: Error\n", output.ToString());
+            Assert.False(main.IsFinishing);
+            Assert.Equal("sdcard/DCIM/Camera/a.jpg", File.ReadAllText(photo));
+            Assert.Equal("sdcard/Pictures/Holiday/a.jpg", File.ReadAllText(there));
+        }
+
+        [Fact]
         public void CopyIntoNewAlbum()
         {
             string photo = Item("sdcard/DCIM/Camera/a.jpg");

@@ -154,8 +154,8 @@ namespace Android.Content
         public Intent(string action, Android.Net.Uri uri = null) { Action = action; }
         public string Action { get; set; }
         public Bundle Extras { get; private set; }
-        public Intent PutExtra(string name, string value) => Put(name, value);
-        public Intent PutStringArrayListExtra(string name, IList<string> value) => Put(name, value);
+        public Intent PutExtra(string name, IParcelable value) => Put(name, value);
+        public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) => Put(name, value);
 
         Intent Put(string name, object value)
         {

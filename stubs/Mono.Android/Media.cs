@@ -25,11 +25,13 @@ namespace Android.OS
         }
     }
 
+    public interface IParcelable { }
+
     public class Bundle
     {
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
         public object Get(string key) => Values.TryGetValue(key, out object value) ? value : null;
-        public IList<string> GetStringArrayList(string key) => Get(key) as IList<string>;
+        public IList<IParcelable> GetParcelableArrayList(string key) => Get(key) as IList<IParcelable>;
     }
 
     public static class Environment
@@ -38,11 +40,16 @@ namespace Android.OS
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(Path.Combine(Host.External, type));
     }
 
-    public static class Looper
+    public class Looper
     {
-        public static void Prepare() { }
-        // Blocks until the thread is aborted.
-        public static void Loop() => Thread.Sleep(Timeout.Infinite);
+        [ThreadStatic] static Looper current;
+        readonly ManualResetEvent quit = new ManualResetEvent(false);
+
+        public static void Prepare() => current = new Looper();
+        public static Looper MyLooper() => current;
+        // Blocks until the thread's looper quits (or the thread is aborted).
+        public static void Loop() => current.quit.WaitOne();
+        public void Quit() => quit.Set();
     }
 
     public static class SystemClock
@@ -65,7 +72,7 @@ namespace Java.IO
 
 namespace Android.Net
 {
-    public class Uri
+    public class Uri : Android.OS.IParcelable
     {
         readonly string text;
 
