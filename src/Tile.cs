@@ -19,7 +19,7 @@ namespace CopyMovePhotos
     {
         TextView lblName;
         ImageView picAlbum;
-        LinearLayout pnlAmbum;
+        LinearLayout pnlAlbum;
 
         public string ID="";
         public string Name="";
@@ -39,7 +39,7 @@ namespace CopyMovePhotos
 
             lblName = FindViewById<TextView>(Resource.Id.lblName);
             picAlbum = FindViewById<ImageView>(Resource.Id.picAlbum);
-            pnlAmbum = FindViewById<LinearLayout>(Resource.Id.pnlAlbum);
+            pnlAlbum = FindViewById<LinearLayout>(Resource.Id.pnlAlbum);
 
             lblName.Text = pName;
             try
@@ -49,7 +49,7 @@ namespace CopyMovePhotos
             catch
             {
             }
-            pnlAmbum.Click += (a,e)=>
+            pnlAlbum.Click += (a,e)=>
             {
                 if (TileClicked != null)
                 {
