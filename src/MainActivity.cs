@@ -257,7 +257,7 @@ namespace CopyMovePhotos
 
             if (MyMessageBox.Show("Sure to move " + arrPics.Count + " items to " + pName + "?", this, "Move Photos", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                GVTab.RunParallel(this, AcionMovePhotos, "Moving Photos/Videos, Wait..");
+                GVTab.RunParallel(this, actionMovePhotos, "Moving Photos/Videos, Wait..");
                 if (GVTab.ParallelMessage == "")
                 {
                     MyMessageBox.Show(iCount + " Items Moved");
@@ -271,7 +271,7 @@ namespace CopyMovePhotos
         }
 
         int iCount = 0;
-        void AcionMovePhotos()
+        void actionMovePhotos()
         {
             try
             {
