@@ -228,9 +228,9 @@ namespace CopyMovePhotos
             string sortOrder = "MAX(datetaken) DESC";
             Android.Database.ICursor cur = Application.Context.ContentResolver.Query(pUri, projection, selection, null, sortOrder);
 
-            LinearLayout.LayoutParams Param_2 = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+            LinearLayout.LayoutParams tileParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
 
-            Param_2.SetMargins(4, 4, 4, 4);
+            tileParams.SetMargins(4, 4, 4, 4);
 
             while (cur.MoveToNext())
             {
@@ -238,7 +238,7 @@ namespace CopyMovePhotos
 
                 Tile objTile = new Tile(this, BucketID, cur.GetString(1), cur.GetString(3));
                 objTile.TileClicked += new Tile.delClicked(objTile_TileClicked);
-                pnlAlbums.AddView(objTile, Param_2);
+                pnlAlbums.AddView(objTile, tileParams);
             }
             cur.Close();
         }
