@@ -234,9 +234,7 @@ namespace CopyMovePhotos
 
             while (cur.MoveToNext())
             {
-                string BucketID = cur.GetString(0);
-
-                Tile objTile = new Tile(this, BucketID, cur.GetString(1), cur.GetString(3));
+                Tile objTile = new Tile(this, cur.GetString(0), cur.GetString(1), cur.GetString(3));
                 objTile.TileClicked += new Tile.delClicked(objTile_TileClicked);
                 pnlAlbums.AddView(objTile, tileParams);
             }
@@ -277,9 +275,8 @@ namespace CopyMovePhotos
             {
                 for (int i = 0; i < arrPics.Count; i++)
                 {
-                    string F = arrPics[i];
                     string sID = "";
-                    string sPath = ContentToFile(F.Trim(), ref sID);
+                    string sPath = ContentToFile(arrPics[i].Trim(), ref sID);
                     if (!IsMediaFile(sPath))
                     {
                         throw new Exception("Not a photo or video: " + sPath);
