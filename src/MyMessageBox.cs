@@ -36,7 +36,7 @@ namespace CopyMovePhotos
                 Looper.Prepare();
                 looper = Looper.MyLooper();
 
-                var alert = new AlertDialog.Builder((Context)pActivity);
+                var alert = new AlertDialog.Builder(pActivity);
                 alert.SetTitle(pTitle);
 
                 alert.SetIcon(Resource.Drawable.mic_dark);//get it's ID and compile it into the app
