@@ -15,7 +15,7 @@ using Uri = Android.Net.Uri;
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { P = 28 }
+    public enum BuildVersionCodes { M = 23, P = 28 }
 
     public static class Build
     {
